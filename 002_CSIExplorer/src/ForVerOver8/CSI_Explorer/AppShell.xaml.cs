@@ -1,0 +1,12 @@
+namespace CSI_Explorer
+{
+    public partial class AppShell : Shell
+    {
+        public AppShell()
+        {
+            InitializeComponent();
+
+            Routing.RegisterRoute("AboutPage", typeof(AboutPage));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CSI_Explorer
+{
+    public static class FileOpenerShared
+    {
+        public static byte[] FileUriToOpen { get; set; }
+    }
+}
