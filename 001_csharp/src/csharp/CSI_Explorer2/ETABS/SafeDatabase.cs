@@ -308,15 +308,15 @@ namespace CSI_Explorer.ETABS
                 {
                 foreach (var l in frames)
                     {
-                    var nd1 = nodes[l.nd1 - 1];
-                    var nd2 = nodes[l.nd2 - 1];
+                    var nd1 = nodes[l.pt1 - 1];
+                    var nd2 = nodes[l.pt2 - 1];
                     var ln = new Line(
                         new devDept.Geometry.Point3D(nd1.x, nd1.y, nd1.z),
                         new devDept.Geometry.Point3D(nd2.x, nd2.y, nd2.z));
 
-                    if (l.model == FrameKind.inside)
+                    if (l.type == FrameKind.inside)
                         ln.Color = System.Drawing.Color.Blue;
-                    else if (l.model == FrameKind.outside)
+                    else if (l.type == FrameKind.outside)
                         ln.Color = System.Drawing.Color.FromArgb(0b_11111111, 0b_00101111, 0b_11100100, 0b_11111111);
 
                     drawLines.Add(ln);
@@ -326,7 +326,7 @@ namespace CSI_Explorer.ETABS
                     {
 
                     var pts = new List<devDept.Geometry.Point3D>();
-                    foreach (var l2 in l.nd)
+                    foreach (var l2 in l.connPoints)
                         {
                         var nd1 = nodes[l2.Item1 - 1];
                         pts.Add( new devDept.Geometry.Point3D(nd1.x, nd1.y, nd1.z));
@@ -334,9 +334,9 @@ namespace CSI_Explorer.ETABS
                     pts.Add(pts[0]);
                     var reg = new devDept.Eyeshot.Entities.Region(new devDept.Geometry.LinearPath( pts));
                     var mesh = reg.ConvertToMesh();
-                    if (l.mod == AreaKind.Plate)
+                    if (l.type == AreaKind.Plate)
                         mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_01100100, 0b_01100100, 0b_01100100);
-                    else if (l.mod == AreaKind.Shell)
+                    else if (l.type == AreaKind.Shell)
                         mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_10101100, 0b_11101010, 0b_11111111);
                     else
                         mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_11111111, 0b_00000000, 0b_00000000);
@@ -397,8 +397,8 @@ namespace CSI_Explorer.ETABS
             {
 
             if (columnPositions == null)
-                columnPositions = frames.Where(x => x.model == FrameKind.inside).
-                    Select(x => (nodes[x.nd1 - 1].x, nodes[x.nd1 - 1].y)).Distinct().ToArray();
+                columnPositions = frames.Where(x => x.type == FrameKind.inside).
+                    Select(x => (nodes[x.pt1 - 1].x, nodes[x.pt1 - 1].y)).Distinct().ToArray();
             
                     
             return columnPositions;
