@@ -65,7 +65,7 @@ namespace CSI_Explorer
                             if (firstFg == "safe")
                             {
                                 var sdb = new SafeDatabase(filedata);
-                                if (sdb.isVer20)
+                                if (sdb.isVersion20)
                                     db = new EtabsDatabase(filedata);
                                 else
                                     db = sdb;
@@ -75,7 +75,7 @@ namespace CSI_Explorer
                                 db = new EtabsDatabase(filedata);
                             }
                         }
-                        csiDatabase = db;
+                        csiDatabase = db ?? csiDatabase;
                         InitAsync();
                     }
                     catch (Exception)
