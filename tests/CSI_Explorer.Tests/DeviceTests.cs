@@ -84,5 +84,18 @@ namespace CSI_Explorer.Tests
 			Assert.Equal(3, screens.Length);
 			Assert.All(screens, screen => Assert.Equal(screens[0], screen));
 		}
+
+		[Fact]
+		public void About_page_is_reached_from_the_button_and_opens_its_links()
+		{
+			var screens = Run("1\n3\nback\n");
+
+			Assert.EndsWith("[1] درباره نرم افزار\n", screens[0]);
+			Assert.StartsWith("AboutPage\n", screens[1]);
+			Assert.Contains("\nخوش آمدید\r\n", screens[1]);
+			Assert.Contains("\n[7] رفتن به کانال تلگرام فیلم های آموزشی PriteTro_Doc\n", screens[1]);
+			Assert.EndsWith("\nopen https://www.pritetro.example\n", screens[1]);
+			Assert.StartsWith("MainPage\n", screens[3]);
+		}
 	}
 }
