@@ -73,11 +73,9 @@ namespace Android.Content
 
         public Intent(string action, Android.Net.Uri data = null)
         {
-            Action = action;
             Data = data;
         }
 
-        public string Action { get; }
         public Android.Net.Uri Data { get; private set; }
 
         public Intent ReplaceExtras(Bundle extras) => this;
@@ -133,10 +131,8 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions)
         {
-            Actions = actions;
         }
 
-        public string[] Actions { get; }
         public string[] Categories { get; set; }
         public string DataMimeType { get; set; }
         public string DataScheme { get; set; }

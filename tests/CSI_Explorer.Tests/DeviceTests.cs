@@ -34,6 +34,7 @@ namespace CSI_Explorer.Tests
 		static JsonElement Data(string screen)
 		{
 			string page = File.ReadAllText(screen.Split('\n').Single(l => l.StartsWith("webview: "))["webview: ".Length..]);
+			Assert.Contains("const e=\"147\"", page);
 			Assert.Contains("THREE.OrbitControls =", page);
 			string data = page.Split('\n').Single(l => l.StartsWith("const data = "));
 			return JsonDocument.Parse(data["const data = ".Length..].TrimEnd(';')).RootElement;
