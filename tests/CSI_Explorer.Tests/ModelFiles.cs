@@ -9,8 +9,9 @@ namespace CSI_Explorer.Tests
 	/// </summary>
 	internal static class ModelFiles
 	{
-		/// <summary>Stories at 0, 3 and 6; points of an 8 x 4 plan moved by shift in X; columns C1 and C2, beam B1, floor F1 and wall W1.</summary>
-		public static byte[] Etabs(string signature = "ETABS", string version = "19.0.0", double shift = 0)
+		/// <summary>Stories at 0, 3 and 6; points of an 8 x 4 plan moved by shift in X; columns C1 and C2, beam B1, floor F1 and wall W1.
+		/// lastAssign is the value after the 1.0 marker of the last frame and the last area on the stories.</summary>
+		public static byte[] Etabs(string signature = "ETABS", string version = "19.0.0", double shift = 0, int lastAssign = 1)
 		{
 			return Model(signature, version, w =>
 			{
@@ -35,16 +36,16 @@ namespace CSI_Explorer.Tests
 				}
 				w.Write("Joint");
 				// frameNo counts among the frames of its kind; kind 1 column, 2 beam
-				foreach (var (frameNo, story, kind) in new[] { (1, 1, 1), (1, 2, 1), (2, 2, 1), (1, 1, 2) })
+				foreach (var (frameNo, story, kind, assign) in new[] { (1, 1, 1, 1), (1, 2, 1, 1), (2, 2, 1, 1), (1, 1, 2, lastAssign) })
 				{
 					w.Write("Frame"); w.Write(0); w.Write(""); w.Write("L"); w.Write(frameNo); w.Write(story); w.Write(0); w.Write((byte)0);
-					w.Write(1.0); w.Write(1); w.Write(kind);
+					w.Write(1.0); w.Write(assign); w.Write(kind);
 				}
 				// areaNo counts among the areas of its kind; kind 1 wall, 2 floor
-				foreach (var (areaNo, story, kind) in new[] { (1, 1, 2), (1, 2, 1) })
+				foreach (var (areaNo, story, kind, assign) in new[] { (1, 1, 2, 1), (1, 2, 1, lastAssign) })
 				{
 					w.Write("Area"); w.Write(0); w.Write(""); w.Write("A"); w.Write(areaNo); w.Write(story); w.Write(0); w.Write(0);
-					w.Write(1.0); w.Write(new byte[3]); w.Write(1); w.Write(kind);
+					w.Write(1.0); w.Write(new byte[3]); w.Write(assign); w.Write(kind);
 				}
 				w.Write("Link");
 			});

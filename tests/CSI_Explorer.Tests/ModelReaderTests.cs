@@ -21,6 +21,12 @@ namespace CSI_Explorer.Tests
 			Assert.Equal(new[] { Color.Blue, Color.Blue, Color.Blue, Color.Empty }, db.drawLines.Select(l => l.Color));
 			Assert.Equal(new[] { "0,0,600 800,0,600 800,400,600 0,400,600 0,0,600", "0,0,300 800,0,300 800,0,0 0,0,0 0,0,300" }, Shells(db));
 			Assert.Equal(new[] { Color.FromArgb(180, 100, 100, 100), Color.FromArgb(180, 255, 0, 0) }, db.drawShells.Select(m => m.Color));
+
+			// the last frame and area have no nonzero value after a 1.0 marker: the reading ends there
+			var reading = Task.Run(() => new EtabsDatabase(ModelFiles.Etabs(lastAssign: 0)));
+			Assert.True(reading.Wait(TimeSpan.FromSeconds(5)), "the reader does not end");
+			Assert.Equal(3, reading.Result.LineObjects.Count);
+			Assert.Single(reading.Result.AreaObjects);
 		}
 
 		[Fact]

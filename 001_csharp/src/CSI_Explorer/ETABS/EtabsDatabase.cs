@@ -49,8 +49,6 @@ namespace CSI_Explorer.ETABS
 		
 		internal void ParseBytes(byte[] b)
 		{
-			if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return;
-
 			long startPosition = 0, length;
 			while (true)
 			{
@@ -432,6 +430,7 @@ namespace CSI_Explorer.ETABS
 										index2 = IndexOf(index2 + 2, buffer, new byte[] { 240, 63 }, GetStringBytes(StringLookup.bf(547229618)));
 										if (index2 < 0) break;
 									}
+									if (index2 < 0) break;
 									position = index2 + 2;
 
 									assignValue = BitConverter.ToInt32(buffer, position);
@@ -517,6 +516,7 @@ namespace CSI_Explorer.ETABS
 										index2 = IndexOf(index2 + 5, buffer, new byte[] { 240, 63, 0, 0, 0 }, GetStringBytes(StringLookup.bf(547229646)));
 										if (index2 < 0) break;
 									}
+									if (index2 < 0) break;
 									position = index2 + 5;
 
 									position += 4;

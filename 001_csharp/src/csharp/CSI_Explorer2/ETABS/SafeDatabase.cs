@@ -26,9 +26,6 @@ namespace CSI_Explorer.ETABS
             }        
         internal void ParseModel(byte[] dataBytes)
             {
-            if ( RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-                return;
-
             int iIndx;
             byte[] data;
             int i;
