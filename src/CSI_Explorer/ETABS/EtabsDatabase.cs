@@ -48,20 +48,19 @@ namespace CSI_Explorer.ETABS
 		
 		internal void ParseBytes(byte[] b)
 		{
-			long startPosition = 0, length;
+			long startPosition = 0, offset;
 			while (true)
 			{
-				var (base64String, startPos) = FindGzipStartInStream(startPosition, b, false);
-				length = startPos;
-				if (versions == null || versions.Length == 0) versions = base64String;
+				(var verInfo, offset) = FindGzipStartInStream(startPosition, b, false);
+				if (versions == null || versions.Length == 0) versions = verInfo;
 
-				if (length < 0 || int.Parse(versions[0]) <= 9) break;
+				if (offset < 0 || int.Parse(versions[0]) <= 9) break;
 
 				try
 				{
 					using (MemoryStream memoryStream = new MemoryStream(b))
 					{
-						memoryStream.Seek(length, SeekOrigin.Begin);
+						memoryStream.Seek(offset, SeekOrigin.Begin);
 						using (GZipStream gz = new GZipStream(memoryStream, CompressionMode.Decompress))
 						using (var decompressedStream = new MemoryStream())
 						{
@@ -75,7 +74,7 @@ namespace CSI_Explorer.ETABS
 							int position = 0;
 							while (true)
 							{
-								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547228712)), GetStringBytes(StringLookup.bf(547228735)));
+								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547228712)), GetStringBytes(StringLookup.Get(547228735)));
 								if (matchPosition < 0) break;
 								position = matchPosition;
 
@@ -123,7 +122,7 @@ namespace CSI_Explorer.ETABS
 
 							while (true)
 							{
-								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547228735)), GetStringBytes(StringLookup.bf(547228747)));
+								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547228735)), GetStringBytes(StringLookup.Get(547228747)));
 								if (matchPosition < 0) break;
 								position = matchPosition;
 
@@ -138,9 +137,8 @@ namespace CSI_Explorer.ETABS
 									position += 4;
 
 									byte strLength3 = buffer[position++];
-									string tLabel = Encoding.UTF8.GetString(buffer, position, strLength3);
+									storeyStr = Encoding.UTF8.GetString(buffer, position, strLength3);
 									position += strLength3;
-									storeyStr = tLabel;
 
 									byte strLength5 = buffer[position++];
 									string tHeightBelow = Encoding.UTF8.GetString(buffer, position, strLength5);
@@ -150,9 +148,7 @@ namespace CSI_Explorer.ETABS
 
 									position += 8;
 
-									double height = 0;
-
-									height = BitConverter.ToDouble(buffer, position);
+									double height = BitConverter.ToDouble(buffer, position);
 									position += 8;
 
 									position += 52;
@@ -191,7 +187,7 @@ namespace CSI_Explorer.ETABS
 
 							while (true)
 							{
-								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547228768)), GetStringBytes(StringLookup.bf(547228784)));
+								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547228768)), GetStringBytes(StringLookup.Get(547228784)));
 								if (matchPosition < 0) break;
 								position = matchPosition;
 
@@ -212,9 +208,8 @@ namespace CSI_Explorer.ETABS
 									position += strLength3;
 
 									byte strLength4 = buffer[position++];
-									string pointLabel = Encoding.UTF8.GetString(buffer, position, strLength4);
+									label = Encoding.UTF8.GetString(buffer, position, strLength4);
 									position += strLength4;
-									label = pointLabel;
 
 									position += 2;
 									xCoord = BitConverter.ToDouble(buffer, position);
@@ -237,7 +232,7 @@ namespace CSI_Explorer.ETABS
 
 							while (true)
 							{
-								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547228784)), GetStringBytes(StringLookup.bf(547229582)));
+								var matchPosition = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547228784)), GetStringBytes(StringLookup.Get(547229582)));
 								if (matchPosition < 0) break;
 								position = matchPosition;
 
@@ -305,7 +300,7 @@ namespace CSI_Explorer.ETABS
 
 							while (true)
 							{
-								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547229582)), GetStringBytes(StringLookup.bf(547229596)));
+								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547229582)), GetStringBytes(StringLookup.Get(547229596)));
 								if (matchPos < 0) break;
 								position = matchPos;
 
@@ -323,9 +318,8 @@ namespace CSI_Explorer.ETABS
 									byte str3 = buffer[position++];
 									position += str3;
 									byte str4 = buffer[position++];
-									string str4s = Encoding.UTF8.GetString(buffer, position, str4);
+									label = Encoding.UTF8.GetString(buffer, position, str4);
 									position += str4;
-									label = str4s;
 
 									position += 2;
 									position += 4;
@@ -380,12 +374,12 @@ namespace CSI_Explorer.ETABS
 
 							#region LineObjects
 
-							position = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547229596)), GetStringBytes(StringLookup.bf(547229606)));
+							position = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547229596)), GetStringBytes(StringLookup.Get(547229606)));
 							position = position - 100 < 0 ? 0 : position - 100;
 
 							while (true)
 							{
-								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547229606)), GetStringBytes(StringLookup.bf(547229618)));
+								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547229606)), GetStringBytes(StringLookup.Get(547229618)));
 								if (matchPos < 0) break;
 								position = matchPos;
 
@@ -407,9 +401,8 @@ namespace CSI_Explorer.ETABS
 									position += str2;
 
 									byte strLabel = buffer[position++];
-									string str1s = Encoding.UTF8.GetString(buffer, position, strLabel);
+									label = Encoding.UTF8.GetString(buffer, position, strLabel);
 									position += strLabel;
-									label = str1s;
 
 									frameNo = BitConverter.ToInt32(buffer, position);
 									position += 4;
@@ -422,11 +415,11 @@ namespace CSI_Explorer.ETABS
 
 									position += 1;
 
-									int index2 = IndexOf(position, buffer, new byte[] { 240, 63 }, GetStringBytes(StringLookup.bf(547229618)));
+									int index2 = IndexOf(position, buffer, new byte[] { 240, 63 }, GetStringBytes(StringLookup.Get(547229618)));
 									if (index2 < 0) break;
 									while (BitConverter.ToInt32(buffer, index2 + 2) == 0)
 									{
-										index2 = IndexOf(index2 + 2, buffer, new byte[] { 240, 63 }, GetStringBytes(StringLookup.bf(547229618)));
+										index2 = IndexOf(index2 + 2, buffer, new byte[] { 240, 63 }, GetStringBytes(StringLookup.Get(547229618)));
 										if (index2 < 0) break;
 									}
 									if (index2 < 0) break;
@@ -471,7 +464,7 @@ namespace CSI_Explorer.ETABS
 
 							while (true)
 							{
-								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.bf(547229618)), GetStringBytes(StringLookup.bf(547229646)));
+								int matchPos = IndexOf(position, buffer, GetStringBytes(StringLookup.Get(547229618)), GetStringBytes(StringLookup.Get(547229646)));
 								if (matchPos < 0) break;
 								position = matchPos;
 
@@ -492,9 +485,8 @@ namespace CSI_Explorer.ETABS
 									position += str2;
 
 									byte strLabel = buffer[position++];
-									string str1s = Encoding.UTF8.GetString(buffer, position, strLabel);
+									label = Encoding.UTF8.GetString(buffer, position, strLabel);
 									position += strLabel;
-									label = str1s;
 
 									areaNo = BitConverter.ToInt32(buffer, position);
 									position += 4;
@@ -508,11 +500,11 @@ namespace CSI_Explorer.ETABS
 									valueB = BitConverter.ToInt32(buffer, position);
 									position += 4;
 
-									int index2 = IndexOf(position, buffer, new byte[] { 240, 63, 0, 0, 0 }, GetStringBytes(StringLookup.bf(547229646)));
+									int index2 = IndexOf(position, buffer, new byte[] { 240, 63, 0, 0, 0 }, GetStringBytes(StringLookup.Get(547229646)));
 									if (index2 < 0) break;
 									while (BitConverter.ToInt32(buffer, index2 + 5) == 0)
 									{
-										index2 = IndexOf(index2 + 5, buffer, new byte[] { 240, 63, 0, 0, 0 }, GetStringBytes(StringLookup.bf(547229646)));
+										index2 = IndexOf(index2 + 5, buffer, new byte[] { 240, 63, 0, 0, 0 }, GetStringBytes(StringLookup.Get(547229646)));
 										if (index2 < 0) break;
 									}
 									if (index2 < 0) break;
@@ -549,7 +541,7 @@ namespace CSI_Explorer.ETABS
 				}
 				catch
 				{
-					startPosition = length + 1;
+					startPosition = offset + 1;
 					continue;
 				}
 				break;
@@ -564,17 +556,17 @@ namespace CSI_Explorer.ETABS
 			{
 				foreach (Joint f in LineObjects)
 				{
-					int labelInt = Frames[f.frameIndex].storyOffset;
-					int labelFPlus = labelInt < 0 ? labelInt : 0;
+					int storyOffset1 = Frames[f.frameIndex].storyOffset;
+					int storyOffset2 = storyOffset1 < 0 ? storyOffset1 : 0;
 
 					Joint2 p1 = Joints[Frames[f.frameIndex].pt1 - 1];
 					Joint2 p2 = Joints[Frames[f.frameIndex].pt2 - 1];
 
-					LabeledPoint sc = Stories[f.storyIndex - 1 + labelInt];
-					LabeledPoint sd = Stories[f.storyIndex - 1 + labelFPlus];
+					LabeledPoint story1 = Stories[f.storyIndex - 1 + storyOffset1];
+					LabeledPoint story2 = Stories[f.storyIndex - 1 + storyOffset2];
 
-					double top1 = sc.elevation - p1.z;
-					double top2 = sd.elevation - p2.z;
+					double top1 = story1.elevation - p1.z;
+					double top2 = story2.elevation - p2.z;
 
 					Line line = new Line(new Point3D(p1.x, p1.y, top1), new Point3D(p2.x, p2.y, top2));
 
@@ -590,12 +582,12 @@ namespace CSI_Explorer.ETABS
 				{
 					List<Point3D> pointArr = new List<Point3D>();
 
-					foreach ((int, int) scArr in AreaDefinitions[s.definitionIndex].connPoints)
+					foreach ((int, int) connPoint in AreaDefinitions[s.definitionIndex].connPoints)
 					{
-						double height = Stories[s.storyIndex - 1 + scArr.Item2].elevation - Joints[scArr.Item1 - 1].z;
+						double height = Stories[s.storyIndex - 1 + connPoint.Item2].elevation - Joints[connPoint.Item1 - 1].z;
 
-						Point3D sc = new Point3D(Joints[scArr.Item1 - 1].x, Joints[scArr.Item1 - 1].y, height);
-						pointArr.Add(sc);
+						Point3D point = new Point3D(Joints[connPoint.Item1 - 1].x, Joints[connPoint.Item1 - 1].y, height);
+						pointArr.Add(point);
 					}
 					pointArr.Add(pointArr[0]);
 

@@ -19,7 +19,7 @@ namespace CSI_Explorer.ETABS
 			{ 547229646, "Link" }
 		};
 
-		public static string bf(int id)
+		public static string Get(int id)
 		{
 			return names[id];
 		}
