@@ -353,43 +353,43 @@ namespace CSI_Explorer.ETABS
             if (CsiDatabase.similarColumnSource is SafeDatabase db)
                 {
                 similarColumnCount = 0;
-                var col = 150;
-                var tmp1 = GetNodeRef();
-                var tmp2 = db.GetNodeRef();
-                var tmp = new List<double>();
-                foreach (var t1 in tmp1)
-                    tmp.Add(GetMinTest(t1, tmp2, col));
+                var maxSize = 150;
+                var thisPoints = GetBoundaryPoints();
+                var otherPoints = db.GetBoundaryPoints();
+                var pointDistList = new List<double>();
+                foreach (var point in thisPoints)
+                    pointDistList.Add(GetMinDistance(point, otherPoints, maxSize));
 
-                foreach (var t2 in tmp2)
-                    tmp.Add(GetMinTest(t2, tmp1, col));
-                double d1 = 0;
-                if (ArrayHelpers.HasItems(tmp1))
+                foreach (var point in otherPoints)
+                    pointDistList.Add(GetMinDistance(point, thisPoints, maxSize));
+                double maxRange = 0;
+                if (ArrayHelpers.HasItems(thisPoints))
                     {
-                    d1 = Math.Max(d1, tmp1.Select(x => x.Item1).Max() - tmp1.Select(x => x.Item1).Min());
-                    d1 = Math.Max(d1, tmp1.Select(x => x.Item2).Max() - tmp1.Select(x => x.Item2).Min());
+                    maxRange = Math.Max(maxRange, thisPoints.Select(x => x.Item1).Max() - thisPoints.Select(x => x.Item1).Min());
+                    maxRange = Math.Max(maxRange, thisPoints.Select(x => x.Item2).Max() - thisPoints.Select(x => x.Item2).Min());
                     }
 
-                if (ArrayHelpers.HasItems(tmp2))
+                if (ArrayHelpers.HasItems(otherPoints))
                     {
-                    d1 = Math.Max(d1, tmp2.Select(x => x.Item1).Max() - tmp2.Select(x => x.Item1).Min());
-                    d1 = Math.Max(d1, tmp2.Select(x => x.Item2).Max() - tmp2.Select(x => x.Item2).Min());
+                    maxRange = Math.Max(maxRange, otherPoints.Select(x => x.Item1).Max() - otherPoints.Select(x => x.Item1).Min());
+                    maxRange = Math.Max(maxRange, otherPoints.Select(x => x.Item2).Max() - otherPoints.Select(x => x.Item2).Min());
                     }
 
-                if (d1 > 0)
-                    similarColumnCount = Math.Round(Math.Min(100, 100 - tmp.Average() / col * 100));
+                if (maxRange > 0)
+                    similarColumnCount = Math.Round(Math.Min(100, 100 - pointDistList.Average() / maxSize * 100));
 
 
                 }
             }
-        double GetMinTest((double, double) t, (double, double)[] nref, double normal)
+        double GetMinDistance((double, double) point, (double, double)[] points, double maxSize)
             {
-            var pt5 = nref.Select(x => (x, Math.Sqrt((x.Item1 - t.Item1) * (x.Item1 - t.Item1) + (x.Item2 - t.Item2) * (x.Item2 - t.Item2))))
+            var minDistancePt = points.Select(x => (x, Math.Sqrt((x.Item1 - point.Item1) * (x.Item1 - point.Item1) + (x.Item2 - point.Item2) * (x.Item2 - point.Item2))))
                          .OrderBy(x => x.Item2).ToArray();            
-            if (ArrayHelpers.HasItems(pt5))
-                return pt5.First().Item2;
-            return normal;
+            if (ArrayHelpers.HasItems(minDistancePt))
+                return minDistancePt.First().Item2;
+            return maxSize;
             }
-        (double, double) [] GetNodeRef()
+        (double, double) [] GetBoundaryPoints()
             {
 
             if (columnPositions == null)
