@@ -157,9 +157,8 @@ namespace CSI_Explorer.ETABS
                                         iIndx += ln;
                                         iIndx += 4;
                                         var ln1 = data[iIndx++];
-                                        var str = System.Text.Encoding.UTF8.GetString(data, iIndx, (int)ln1);
-                                        iIndx = iIndx + (int)ln1;
-                                        nm = str;
+                                        nm = System.Text.Encoding.UTF8.GetString(data, iIndx, ln1);
+                                        iIndx = iIndx + ln1;
                                         iIndx += 9;
                                         x = BitConverter.ToDouble(data, iIndx) * un;
                                         iIndx = iIndx + 8;
@@ -196,9 +195,8 @@ namespace CSI_Explorer.ETABS
                                         iIndx += ln;
                                         iIndx += 4;
                                         var ln1 = data[iIndx++];
-                                        var str = System.Text.Encoding.UTF8.GetString(data, iIndx, (int)ln1);
-                                        iIndx = iIndx + (int)ln1;
-                                        nm = str;
+                                        nm = System.Text.Encoding.UTF8.GetString(data, iIndx, ln1);
+                                        iIndx = iIndx + ln1;
                                         //line type
                                         var ln2 = data[iIndx++];
                                         iIndx += ln2;
@@ -244,9 +242,8 @@ namespace CSI_Explorer.ETABS
                                         iIndx += ln;
                                         iIndx += 4;
                                         var ln1 = data[iIndx++];
-                                        var str = System.Text.Encoding.UTF8.GetString(data, iIndx, (int)ln1);
-                                        iIndx = iIndx + (int)ln1;
-                                        nm = str;
+                                        nm = System.Text.Encoding.UTF8.GetString(data, iIndx, ln1);
+                                        iIndx = iIndx + ln1;
                                         var ln2 = data[iIndx++];
                                         iIndx += ln2;
                                         //some other enums
@@ -313,7 +310,7 @@ namespace CSI_Explorer.ETABS
                     if (l.type == FrameKind.inside)
                         ln.Color = System.Drawing.Color.Blue;
                     else if (l.type == FrameKind.outside)
-                        ln.Color = System.Drawing.Color.FromArgb(0b_11111111, 0b_00101111, 0b_11100100, 0b_11111111);
+                        ln.Color = System.Drawing.Color.FromArgb(255, 47, 228, 255);
 
                     drawLines.Add(ln);
 
@@ -331,11 +328,11 @@ namespace CSI_Explorer.ETABS
                     var reg = new devDept.Eyeshot.Entities.Region(new devDept.Geometry.LinearPath( pts));
                     var mesh = reg.ConvertToMesh();
                     if (l.type == AreaKind.Plate)
-                        mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_01100100, 0b_01100100, 0b_01100100);
+                        mesh.Color = System.Drawing.Color.FromArgb(180, 100, 100, 100);
                     else if (l.type == AreaKind.Shell)
-                        mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_10101100, 0b_11101010, 0b_11111111);
+                        mesh.Color = System.Drawing.Color.FromArgb(180, 172, 234, 255);
                     else
-                        mesh.Color = System.Drawing.Color.FromArgb(0b_10110100, 0b_11111111, 0b_00000000, 0b_00000000);
+                        mesh.Color = System.Drawing.Color.FromArgb(180, 255, 0, 0);
 
 
                     drawShells.Add(mesh);
