@@ -65,8 +65,8 @@ namespace CSI_Explorer.ETABS
         public string TypeStr { get { return typeName; } set { } }
         public string Name { get { return name; } set { } }
         public string Path { get { return path; } set { } }
-        public double NumStory { get { return storyCount > 0 ? (double)storyCount : 0; } set { } }
-        public string Version { get { return string.Join(".", versions.Select(x => x.ToString()).ToArray()); } set { } }
+        public double NumStory { get { return storyCount > 0 ? storyCount : 0; } set { } }
+        public string Version { get { return string.Join(".", versions); } set { } }
         public string Date { get { return date; } set { } }
         public virtual List<devDept.Eyeshot.Entities.Entity> Draw3D()
         {
@@ -135,14 +135,10 @@ namespace CSI_Explorer.ETABS
 
         protected static (string[], long) FindGzipStartInStream(long start, byte[] buffer, bool isSafe)
         {
-            string[] verInfo = null;
-
             int iByte;
-            long hit;
             var lsb = buffer.Length;
             byte priorByte = 0;
-            hit = 0;
-            verInfo = Encoding.UTF8.GetString(buffer.Take(48).Skip(32).ToArray()).Split('.', ' ')
+            string[] verInfo = Encoding.UTF8.GetString(buffer.Take(48).Skip(32).ToArray()).Split('.', ' ')
                     .Where(x => x != string.Empty).ToArray();
             if (verInfo.Length < 2)
                 verInfo = Encoding.UTF8.GetString(buffer.Take(48).Skip(16).ToArray()).Split('.', ' ')
@@ -152,11 +148,10 @@ namespace CSI_Explorer.ETABS
             for (iByte = 0; iByte < lsb; iByte++)
             {
                 var b = buffer[iByte];
-                if (priorByte == 0x1f && b == 0x8b && (hit + iByte - 1 >= start))
-                    return (verInfo, hit + iByte - 1);
+                if (priorByte == 0x1f && b == 0x8b && iByte - 1 >= start)
+                    return (verInfo, iByte - 1);
                 priorByte = b;
             }
-            hit += lsb;
             return (verInfo, -1);
         }
         protected static int IndexOf(int iStart, byte[] haystack, byte[] needle, byte[] endStr)
